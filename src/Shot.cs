@@ -1,0 +1,10 @@
+namespace Head_Shot_Z
+{
+    enum ShotResult
+    {
+        None,
+        Miss,
+        Innocent,
+        Killer
+    }
+}
