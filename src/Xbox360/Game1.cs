@@ -24,7 +24,7 @@ namespace Head_Shot_Z {
 		state TargetState;
 		state State = state.Load;
 		error Error = new error();
-		ZoomInput MIROVIA = new ZoomInput();
+		ZoomInput SDG = new ZoomInput();
 		SpriteFont Font;
 		SpriteFont Font_Large;
 		bool Uses_Data = true;
@@ -379,13 +379,13 @@ namespace Head_Shot_Z {
 						else if (State == state.Intro) Intro_Nav();
 						else if (State == state.Title) Title_Nav();
 						else if (State == state.Highscores) Highscores_Nav();
-						else if (State == state.Mirovia) MIROVIA_Nav();
+						else if (State == state.Sdg) SDG_Nav();
 						else Play_Nav();
 					}
 				}
 			}
 
-			if (State == state.Splash || State == state.Mirovia) {
+			if (State == state.Splash || State == state.Sdg) {
 				Coin++;
 				if (Coin == 360) Coin = 0;
 			}
@@ -415,7 +415,7 @@ namespace Head_Shot_Z {
 			else if (State == state.Title) Title_Draw();
 			else if (State == state.Highscores) Highscores_Draw();
 			else if (State == state.Splash) Splash_Draw();
-			else if (State == state.Mirovia) MIROVIA_Draw();
+			else if (State == state.Sdg) SDG_Draw();
 			else Play_Draw();
 
 			if (SaveGameRequested > 0) {
@@ -428,7 +428,7 @@ namespace Head_Shot_Z {
 				spriteBatch.DrawString(Font, "LOADING", new Vector2(640, 362), Color.White, 0, new Vector2(Font.MeasureString("LOADING").X / 2, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0);
 			}
 			FadeScreen();
-			if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)Fade));
+			if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)Fade));
 			spriteBatch.End();
 			base.Draw(gameTime);
 		}

@@ -28,8 +28,8 @@ namespace Head_Shot_Z
                 {
                     if (Humans[M].Is_Shot)
                     {
-                        spriteBatch.Draw(image_innocent, new Vector2(Humans[M].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 0.5f, 0, 0);
-                        spriteBatch.Draw(image_X, new Vector2(Humans[M].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), 0, new Vector2(image_X.Width / 2, image_X.Height / 2), 0.5f, 0, 0);
+                        spriteBatch.Draw(image_innocent, new Vector2(Humans[M].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), null, new Color(255, 255, 255, (int)MathHelper.Lerp(0, 255, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 0.5f, 0, 0);
+                        spriteBatch.Draw(image_X, new Vector2(Humans[M].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), null, new Color(255, 255, 255, (int)MathHelper.Lerp(0, 255, Humans[M].Shot_Counter / Humans[M].Shot_Counter_Max)), 0, new Vector2(image_X.Width / 2, image_X.Height / 2), 0.5f, 0, 0);
                     }
                     else
                     {
@@ -40,8 +40,8 @@ namespace Head_Shot_Z
                 {
                     if (Zombies2[Z].Is_Shot)
                     {
-                        spriteBatch.Draw(image_innocent, new Vector2(Zombies2[Z].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), null, new Color(0, 128, 0, (byte)MathHelper.Lerp(0, 255, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 0.5f, 0, 0);
-                        spriteBatch.Draw(image_X, new Vector2(Zombies2[Z].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), 0, new Vector2(image_X.Width / 2, image_X.Height / 2), 0.5f, 0, 0);
+                        spriteBatch.Draw(image_innocent, new Vector2(Zombies2[Z].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), null, new Color(0, 128, 0, (int)MathHelper.Lerp(0, 255, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 0.5f, 0, 0);
+                        spriteBatch.Draw(image_X, new Vector2(Zombies2[Z].X, MathHelper.Lerp(72 + image_innocent.Height / 2 * 0.5f + 25 + 50, 72 + image_innocent.Height / 2 * 0.5f + 25, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), null, new Color(255, 255, 255, (int)MathHelper.Lerp(0, 255, Zombies2[Z].Shot_Counter / Zombies2[Z].Shot_Counter_Max)), 0, new Vector2(image_X.Width / 2, image_X.Height / 2), 0.5f, 0, 0);
                     }
                     else
                     {
@@ -99,12 +99,12 @@ namespace Head_Shot_Z
         #region End Level
         void EndLevel_Draw()
         {
-            spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)MathHelper.Lerp(200, 0, Endlevel.Counter / Endlevel.Counter_Max)));
+            spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)MathHelper.Lerp(200, 0, Endlevel.Counter / Endlevel.Counter_Max)));
             if (Win)
             {
-                spriteBatch.Draw(image_results, new Vector2(640, 150), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 0, Endlevel.Counter / Endlevel.Counter_Max)), 0, new Vector2(image_results.Width / 2, image_results.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Counter / Endlevel.Counter_Max), 0, 0);
+                spriteBatch.Draw(image_results, new Vector2(640, 150), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 0, Endlevel.Counter / Endlevel.Counter_Max)), 0, new Vector2(image_results.Width / 2, image_results.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Counter / Endlevel.Counter_Max), 0, 0);
                 spriteBatch.Draw(image_score, new Vector2(640, MathHelper.Lerp(325, -image_score.Height / 2, Endlevel.Counter / Endlevel.Counter_Max)), null, Color.White, 0, new Vector2(image_score.Width / 2, image_score.Height / 2), 1, 0, 0);
-                spriteBatch.DrawString(Font, "LEVEL" + Stage.Level, new Vector2(640, 195), new Color(175, 175, 175, (byte)MathHelper.Lerp(255, 0, Endlevel.Counter / Endlevel.Counter_Max)), 0, new Vector2(Font.MeasureString("LEVEL" + Stage.Level).X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Counter / Endlevel.Counter_Max), 0, 0);//Level
+                spriteBatch.DrawString(Font, "LEVEL" + Stage.Level, new Vector2(640, 195), new Color(175, 175, 175, (int)MathHelper.Lerp(255, 0, Endlevel.Counter / Endlevel.Counter_Max)), 0, new Vector2(Font.MeasureString("LEVEL" + Stage.Level).X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Counter / Endlevel.Counter_Max), 0, 0);//Level
                 spriteBatch.DrawString(Font, "SCORE", new Vector2(640, MathHelper.Lerp(290, -image_score.Height / 2 - 35, Endlevel.Counter / Endlevel.Counter_Max)), Color.White, 0, new Vector2(Font.MeasureString("SCORE").X / 2, Font.MeasureString("0").Y / 2), 1, 0, 0);
                 spriteBatch.DrawString(Font, Player_Score.ToString(), new Vector2(640, MathHelper.Lerp(328, -image_score.Height / 2 + 3, Endlevel.Counter / Endlevel.Counter_Max)), Color.Red, 0, new Vector2(Font.MeasureString(Player_Score.ToString()).X / 2, Font.MeasureString("0").Y / 2), 1, 0, 0);
                 for (int S = 0; S < Casualties_Max - Casulalties; S++)
@@ -121,54 +121,54 @@ namespace Head_Shot_Z
                 }
                 if (Endlevel.Stage >= 3)
                 {
-                    spriteBatch.Draw(image_sdg_bar, new Vector2(640, 379), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(image_sdg_bar.Width / 2, image_sdg_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
-                    spriteBatch.DrawString(Font, "STAGE ACCURACY " + Accuracy.Round + "%", new Vector2(640, 382), new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(Font.MeasureString("STAGE ACCURACY " + Accuracy.Round + "%").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
-                    spriteBatch.DrawString(Font, "+" + Accuracy.Round * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382), new Color(255, 0, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
+                    spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 379), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
+                    spriteBatch.DrawString(Font, "STAGE ACCURACY " + Accuracy.Round + "%", new Vector2(640, 382), new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(Font.MeasureString("STAGE ACCURACY " + Accuracy.Round + "%").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
+                    spriteBatch.DrawString(Font, "+" + Accuracy.Round * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait2 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait2 / 15), 0, 0);
                 }
                 if (Endlevel.Stage >= 4)
                 {
-                    spriteBatch.Draw(image_sdg_bar, new Vector2(640, 379 + 54), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(image_sdg_bar.Width / 2, image_sdg_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
-                    spriteBatch.DrawString(Font, "OVERALL ACCURACY " + Accuracy.Total + "%", new Vector2(640, 382 + 54), new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(Font.MeasureString("OVERALL ACCURACY " + Accuracy.Total + "%").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
-                    spriteBatch.DrawString(Font, "+" + Accuracy.Total * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 54), new Color(255, 0, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
+                    spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 379 + 54), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
+                    spriteBatch.DrawString(Font, "OVERALL ACCURACY " + Accuracy.Total + "%", new Vector2(640, 382 + 54), new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(Font.MeasureString("OVERALL ACCURACY " + Accuracy.Total + "%").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
+                    spriteBatch.DrawString(Font, "+" + Accuracy.Total * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
                 }
                 if (Endlevel.Stage >= 5)
                 {
-                    spriteBatch.Draw(image_sdg_bar, new Vector2(640, 379 + 108), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(image_sdg_bar.Width / 2, image_sdg_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                    spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 379 + 108), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                     if (Accuracy.Casualties == 0)
                     {
                         if (Accuracy.Flash < Accuracy.Flash_Max / 2)
                         {
-                            spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES", new Vector2(640, 382 + 108), new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                            spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES", new Vector2(640, 382 + 108), new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                         }
                         else
                         {
-                            spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES", new Vector2(640, 382 + 108), new Color(255, 255, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                            spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES", new Vector2(640, 382 + 108), new Color(255, 255, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                         }
-                        spriteBatch.DrawString(Font, "+" + 4000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108), new Color(255, 0, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "+" + 4000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                     }
                     else
                     {
-                        spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES FAILED", new Vector2(640, 382 + 108), new Color(128, 128, 128, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES FAILED").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES FAILED", new Vector2(640, 382 + 108), new Color(128, 128, 128, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES FAILED").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                     }
                 }
                 if (Endlevel.Stage >= 6)
                 {
-                    spriteBatch.Draw(image_sdg_bar, new Vector2(640, 379 + 108 + 54), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(image_sdg_bar.Width / 2, image_sdg_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                    spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 379 + 108 + 54), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                     if (Accuracy.Round == 100)
                     {
                         if (Accuracy.Flash < Accuracy.Flash_Max / 2)
                         {
-                            spriteBatch.DrawString(Font, "PERFECT ACCURACY", new Vector2(640, 382 + 108 + 54), new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                            spriteBatch.DrawString(Font, "PERFECT ACCURACY", new Vector2(640, 382 + 108 + 54), new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                         }
                         else
                         {
-                            spriteBatch.DrawString(Font, "PERFECT ACCURACY", new Vector2(640, 382 + 108 + 54), new Color(255, 255, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                            spriteBatch.DrawString(Font, "PERFECT ACCURACY", new Vector2(640, 382 + 108 + 54), new Color(255, 255, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                         }
-                        spriteBatch.DrawString(Font, "+" + 2000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108 + 54), new Color(255, 0, 0, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "+" + 2000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                     }
                     else
                     {
-                        spriteBatch.DrawString(Font, "PERFECT ACCURACY FAILED", new Vector2(640, 382 + 108 + 54), new Color(128, 128, 128, (byte)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY FAILED").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "PERFECT ACCURACY FAILED", new Vector2(640, 382 + 108 + 54), new Color(128, 128, 128, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY FAILED").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                     }
                 }
             }

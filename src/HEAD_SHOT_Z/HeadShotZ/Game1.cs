@@ -41,7 +41,7 @@ namespace Head_Shot_Z
                 else if (Slow_Mo > 0) spriteBatch.Draw(image_bullet, Vector2.Lerp(Scope.Position, new Vector2(Scope.Position.X, 648 - image_bullet.Height / 2), Slow_Mo / Slow_Mo_Max), null, Color.White, MathHelper.ToRadians(Bullet_Rotation), new Vector2(image_bullet.Width / 2, image_bullet.Height / 2), MathHelper.Lerp(0.25f, 1, Slow_Mo / Slow_Mo_Max), SpriteEffects.None, 0);
                 if (Guide.IsTrialMode && Level == 4)
                 {
-                    spriteBatch.Draw(image_sdg_bar, new Vector2(640 - image_sdg_bar.Width / 2, 360 - image_sdg_bar.Height / 2), Color.White);
+                    spriteBatch.Draw(image_mirovia_bar, new Vector2(640 - image_mirovia_bar.Width / 2, 360 - image_mirovia_bar.Height / 2), Color.White);
                     spriteBatch.Draw(image_unlock, new Vector2(640 - image_unlock.Width / 2, 360 - image_unlock.Height / 2), Color.White);
                 }
                 if (Slow_Mo == 0 && Scope.Reload > 0)
@@ -73,7 +73,7 @@ namespace Head_Shot_Z
             {
                 if (player.State != MediaState.Stopped) videoTexture = player.GetTexture();
                 if (videoTexture != null) spriteBatch.Draw(videoTexture, new Vector2(640, 360), null, Color.White, 0, new Vector2(videoTexture.Width / 2, videoTexture.Height / 2), 1, SpriteEffects.None, 0);
-                spriteBatch.Draw(image_sdg_bar, new Vector2(640 - image_sdg_bar.Width / 2, 360 + videoTexture.Height / 2 - image_sdg_bar.Height / 2), Color.White);
+                spriteBatch.Draw(image_mirovia_bar, new Vector2(640 - image_mirovia_bar.Width / 2, 360 + videoTexture.Height / 2 - image_mirovia_bar.Height / 2), Color.White);
                 if (Pause_Counter < 15) spriteBatch.DrawString(Font, "PAUSE", new Vector2(640 - Font.MeasureString("PAUSE").X / 2, 360 + videoTexture.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.Yellow, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
                 spriteBatch.Draw(image_control_b, new Vector2(1152 - image_control_b.Width, 360 + videoTexture.Height / 2 - image_control_b.Height / 2), Color.White);
                 spriteBatch.DrawString(Font, "RETURN TO GAME", new Vector2(1152 - image_control_b.Width - 5 - Font.MeasureString("RETURN TO GAME").X, 360 + videoTexture.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);

@@ -17,6 +17,21 @@ namespace Head_Shot_Z
     {
         #region Highscores section
 
+        #region Init - Sets the score text and name size of each row
+        private void Highscores_Init()
+        {
+            for (int i = 0; i < Score.Length; i++)
+            {
+                Highscores_Display[i] = Score[i].Score.ToString();
+
+                //Shrinks a long name so it stays inside the 128 margin
+                Highscores_Scale[i] = 0.75f;
+                float width = Font_Large.MeasureString(Score[i].Name).X * Highscores_Scale[i];
+                if (width > (1280 / 2) - 100 - 128)
+                    Highscores_Scale[i] *= ((1280 / 2) - 100 - 128) / width;
+            }
+        }
+        #endregion
         #region Nav - Navigation
         private void Highscores_Nav()
         {
@@ -325,35 +340,35 @@ namespace Head_Shot_Z
             int middle_y_tag = 154; //Tag along with middle_y, same but smaller
 
             //Draw back
-            spriteBatch.Draw(image_sdg_back, Vector2.Zero, new Color(255, 255, 255, 255));
+            spriteBatch.Draw(image_mirovia_back, Vector2.Zero, new Color(255, 255, 255, 255));
 
             //Draws rotating coin
-            spriteBatch.Draw(image_sdg_coin,
+            spriteBatch.Draw(image_mirovia_coin,
                 new Vector2(1280 / 2, 467),
                 null,
                 Color.White,
                 MathHelper.ToRadians(Coin),
-                new Vector2((image_sdg_coin.Width / 2), (image_sdg_coin.Height / 2)),
+                new Vector2((image_mirovia_coin.Width / 2), (image_mirovia_coin.Height / 2)),
                 1.0f,
                 SpriteEffects.None, //sprite option
                 0f);
 
             //Draws logo
-            spriteBatch.Draw(image_sdg_logo,
+            spriteBatch.Draw(image_mirovia_logo,
                 new Vector2(1280 / 2, 467),
                 null,
                 Color.White,
                 0.0f,
-                new Vector2((image_sdg_logo.Width / 2), (image_sdg_logo.Height / 2)),
+                new Vector2((image_mirovia_logo.Width / 2), (image_mirovia_logo.Height / 2)),
                 1.0f,
                 SpriteEffects.None, //sprite option
                 0f);
 
             //Draw white bar
-            spriteBatch.Draw(image_sdg_bar, new Vector2(1280 / 2 - image_sdg_bar.Width / 2, 72), Color.White);
+            spriteBatch.Draw(image_mirovia_bar, new Vector2(1280 / 2 - image_mirovia_bar.Width / 2, 72), Color.White);
 
             //Draws title
-            spriteBatch.DrawString(Font, Titles[SDG.Image], new Vector2(1280 / 2, 72 + (image_sdg_bar.Height / 2) + 2), Color.White,
+            spriteBatch.DrawString(Font, Titles[SDG.Image], new Vector2(1280 / 2, 72 + (image_mirovia_bar.Height / 2) + 2), Color.White,
             0f,
             new Vector2(Font.MeasureString(Titles[SDG.Image]).X / 2, Font.MeasureString("0").Y / 2),
             1.0f,
@@ -477,21 +492,21 @@ namespace Head_Shot_Z
             }
 
             //Draw arrow
-            spriteBatch.Draw(image_sdg_arrow,new Vector2((64 + (image_covers[0].Width / 2 * SDG.Scale)) + (SDG.Image * SDG.Width), ((middle_y_tag + (image_covers[0].Height/2*SDG.Scale)))),
+            spriteBatch.Draw(image_mirovia_arrow,new Vector2((64 + (image_covers[0].Width / 2 * SDG.Scale)) + (SDG.Image * SDG.Width), ((middle_y_tag + (image_covers[0].Height/2*SDG.Scale)))),
                 null,
                 Color.LightGreen,
                 0.0f,
-                new Vector2((image_sdg_arrow.Width / 2), (0)),
+                new Vector2((image_mirovia_arrow.Width / 2), (0)),
                 1,
                 SpriteEffects.None, //sprite option
                 0f);
 
             //Draw controls
-            spriteBatch.Draw(image_sdg_controls, new Vector2(1280/2, 648 - image_sdg_controls.Height),
+            spriteBatch.Draw(image_mirovia_controls, new Vector2(1280/2, 648 - image_mirovia_controls.Height),
                 null,
                 Color.White,
                 0.0f,
-                new Vector2((image_sdg_controls.Width / 2), (0)),
+                new Vector2((image_mirovia_controls.Width / 2), (0)),
                 1,
                 SpriteEffects.None, //sprite option
                 0f);

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.GamerServices;
 using System.Xml.Serialization;
@@ -464,10 +463,10 @@ namespace Head_Shot_Z
             for (int i = 0; i < Intro.Window.Length; i++)
             {
                 spriteBatch.Draw(image_old[i], Intro.Window[i].Position, null, Color.White, 0, new Vector2(image_old[i].Width / 2, image_old[i].Height / 2), 1, SpriteEffects.None, 0);
-                spriteBatch.Draw(image_new_a[i], Intro.Window[i].Position, null, Color.Lerp(Color.TransparentWhite, Color.White, Intro.Window[i].Fade / Intro.Window[i].Fade_Max), 0, new Vector2(image_new_a[i].Width / 2, image_new_a[i].Height / 2), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(image_new_a[i], Intro.Window[i].Position, null, Color.Lerp(Color.Transparent, Color.White, Intro.Window[i].Fade / Intro.Window[i].Fade_Max), 0, new Vector2(image_new_a[i].Width / 2, image_new_a[i].Height / 2), 1, SpriteEffects.None, 0);
                 if (Intro.Stage == 3)
                 {
-                    spriteBatch.Draw(image_new_b[i], Intro.Window[i].Position, null, Color.Lerp(Color.TransparentWhite, Color.White, Intro.Scale / Intro.Scale_Max), 0, new Vector2(image_new_b[i].Width / 2, image_new_b[i].Height / 2), MathHelper.Lerp(0.5f, 1, Intro.Scale / Intro.Scale_Max), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_new_b[i], Intro.Window[i].Position, null, Color.Lerp(Color.Transparent, Color.White, Intro.Scale / Intro.Scale_Max), 0, new Vector2(image_new_b[i].Width / 2, image_new_b[i].Height / 2), MathHelper.Lerp(0.5f, 1, Intro.Scale / Intro.Scale_Max), SpriteEffects.None, 0);
                 }
                 else if (Intro.Stage == 4)
                 {
@@ -539,7 +538,7 @@ namespace Head_Shot_Z
                     {
                         Menu_Selection++;
 
-                        if (Guide.IsTrialMode && Menu_Selection == 7 || !Guide.IsTrialMode && Menu_Selection == 6)
+                        if (Guide.IsTrialMode && Menu_Selection == 6 || !Guide.IsTrialMode && Menu_Selection == 5)
                         {
                             Menu_Selection = 0;
                         }
@@ -557,9 +556,9 @@ namespace Head_Shot_Z
                         if (Menu_Selection == -1)
                         {
                             if (Guide.IsTrialMode)
-                                Menu_Selection = 6;
-                            else
                                 Menu_Selection = 5;
+                            else
+                                Menu_Selection = 4;
                         }
 
                         MySoundBank.PlayCue("move");
@@ -601,7 +600,7 @@ namespace Head_Shot_Z
                         {
                             Voice.Stop(AudioStopOptions.Immediate);
                             Voice = MySoundBank.GetCue("HeadshotZ_Title");
-                            FadeTo(state.Mirovia);
+                            FadeTo(state.Sdg);
                         }
                         else if (Menu_Selection == 4)
                         {

@@ -22,7 +22,7 @@ namespace Head_Shot_Z
                         if (Slow_Mo > 0 && Slow_Mo_Zombie == i)
                         {
                             spriteBatch.Draw(Person[i].Zombie, Scope.Position, null, Color.White, 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
-                            spriteBatch.Draw(Person[i].Image, Scope.Position, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Person[i].Change / Bite_Timer_Max)), 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
+                            spriteBatch.Draw(Person[i].Image, Scope.Position, null, new Color(255, 255, 255, (int)MathHelper.Lerp(0, 255, Person[i].Change / Bite_Timer_Max)), 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
                         }
                         else
                         {
@@ -48,7 +48,7 @@ namespace Head_Shot_Z
                                 spriteBatch.Draw(Person[i].Zombie, Scope.Position, null, Color.White, 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
                             else
                                 spriteBatch.Draw(Person[i].Zombie, Scope.Position, null, Color.White, 0, ((Scope.Position - ((Person[i].Position + new Vector2(MyMath.GetRandomInteger(-1, 1), MyMath.GetRandomInteger(-1, 1))) - (Man_Origin / Scale_Factor))) * Scale_Factor), Scale, SpriteEffects.None, 0f);
-                            spriteBatch.Draw(Person[i].Image, Scope.Position, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Person[i].Change / Bite_Timer_Max)), 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
+                            spriteBatch.Draw(Person[i].Image, Scope.Position, null, new Color(255, 255, 255, (int)MathHelper.Lerp(0, 255, Person[i].Change / Bite_Timer_Max)), 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
                         }
                     }
                 }
@@ -63,7 +63,7 @@ namespace Head_Shot_Z
                                 spriteBatch.Draw(Person[i].Image, Scope.Position, null, new Color(255, 255, 255), 0, ((Scope.Position - (Person[i].Position - Man_Origin / Scale_Factor)) * Scale_Factor), Scale, SpriteEffects.None, 0f);
 
                             Vector2 X_Position = new Vector2(Person[i].Position.X, Person[i].Position.Y - (43 * Scale_Min));
-                            spriteBatch.Draw(image_X, Scope.Position, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 0, Person[i].X_Counter / Person[i].X_Counter_Max)), 0, ((Scope.Position - (X_Position - new Vector2((image_X.Width / 2), image_X.Height / 2) / Scale_Factor)) * Scale_Factor), MathHelper.Lerp(Scale, Scale * 3, Person[i].X_Counter / Person[i].X_Counter_Max), SpriteEffects.None, 0f);
+                            spriteBatch.Draw(image_X, Scope.Position, null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 0, Person[i].X_Counter / Person[i].X_Counter_Max)), 0, ((Scope.Position - (X_Position - new Vector2((image_X.Width / 2), image_X.Height / 2) / Scale_Factor)) * Scale_Factor), MathHelper.Lerp(Scale, Scale * 3, Person[i].X_Counter / Person[i].X_Counter_Max), SpriteEffects.None, 0f);
                         }
 
                     }
