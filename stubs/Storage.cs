@@ -12,7 +12,7 @@ namespace Microsoft.Xna.Framework.Storage
 
         public StorageContainer OpenContainer(string titleName)
         {
-            string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SavedGames", titleName);
+            string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "SavedGames", titleName);
             Directory.CreateDirectory(path);
             return new StorageContainer(path);
         }

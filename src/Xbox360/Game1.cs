@@ -406,7 +406,7 @@ namespace Head_Shot_Z {
 		protected override void Draw(GameTime gameTime) {
 			
 			GraphicsDevice.Clear(Color.Black);
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			if (State == state.Load) {
 				spriteBatch.Draw(image_upsell, Vector2.Zero, Color.White);
