@@ -108,8 +108,10 @@ namespace HeadShotZ.Tests
             SDL_JoystickSetVirtualButton(joystick, (int)button, (byte)(down ? 1 : 0));
         }
 
+        // The game takes a press on a frame after one that saw the button up.
         public void Press(Pad button)
         {
+            Frames(1);
             Hold(button, true);
             Frames(3);
             Hold(button, false);
