@@ -12,8 +12,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public enum MessageBoxIcon
     {
-        None,
-        Error,
         Warning,
         Alert
     }
@@ -45,8 +43,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInGamer
     {
-        public string Gamertag { get; internal set; }
-        public bool IsGuest { get; internal set; }
+        public string Gamertag { get; private set; }
+        public bool IsGuest { get { return false; } }
         public bool IsSignedInToLive { get { return false; } }
         public GamerPrivileges Privileges { get; private set; }
 

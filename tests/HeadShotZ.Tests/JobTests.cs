@@ -382,10 +382,13 @@ namespace HeadShotZ.Tests
             using (Run run = new Run(home: home))
             {
                 run.Title();
-                run.Press(Pad.Start);
+                run.Hold(Pad.Start, true);
                 run.Until(() => run.Output.ToString().Contains("FILE LOAD ERROR"));
-                run.Until(() => !run.Get<error>("Error").Show);
+                run.Hold(Pad.Start, false);
+                run.Until(() => !run.Get<error>("Error").Show && run.Get<bool>("Press_Start"));
+                run.Frames(10);
                 Assert.True(run.Get<bool>("Press_Start"));
+                Assert.False(run.Get<bool>("DataLoaded"));
             }
         }
 
