@@ -379,14 +379,15 @@ namespace HeadShotZ.Tests
                 Assert.Equal("Twenty Characte", run.Get<score[]>("Score")[0].Name);
                 File.WriteAllText(run.SaveFile, "<SaveGameData><Score>");
             }
-            using (Run run = new Run(home: home))
+            using (Run run = new Run("1\n", home: home))
             {
                 run.Title();
                 run.Hold(Pad.Start, true);
-                run.Until(() => run.Output.ToString().Contains("FILE LOAD ERROR"));
+                run.Frames(6);
                 run.Hold(Pad.Start, false);
-                run.Until(() => !run.Get<error>("Error").Show && run.Get<bool>("Press_Start"));
-                run.Frames(10);
+                run.Until(() => run.Output.ToString().Contains("FILE LOAD ERROR") && !run.Get<error>("Error").Show && run.Get<bool>("Press_Start"));
+                run.Frames(30);
+                Assert.Equal(2, run.Output.ToString().Split("FILE LOAD ERROR").Length);
                 Assert.True(run.Get<bool>("Press_Start"));
                 Assert.False(run.Get<bool>("DataLoaded"));
             }

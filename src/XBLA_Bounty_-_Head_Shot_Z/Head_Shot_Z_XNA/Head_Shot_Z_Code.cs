@@ -510,6 +510,7 @@ namespace Head_Shot_Z
                             StorageDeviceSelected = false;
                             Menu_Selection = 0;
                             Press_Start = false;
+                            Start_Pressed = true;
                             Primary_Pad = i;
                             MySoundBank.PlayCue("click"); 
                             break;
