@@ -128,7 +128,7 @@ namespace Head_Shot_Z
             {
                 try
                 {
-                    Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, MessageBoxIcon.Alert, null, null);
+                    Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, Error.Alert, null, null);
                     Error.Requested = false;
                 }
                 catch
@@ -235,7 +235,7 @@ namespace Head_Shot_Z
                                     Load_Failed();
                                 }
                             }
-                            filestream.Close();
+                            if (filestream != null) filestream.Close();
                             container.Dispose();
                         }
                     }
@@ -251,9 +251,10 @@ namespace Head_Shot_Z
             if (!iasyncresult.IsCompleted) return;
             if (storagedevice == null || !storagedevice.IsConnected) return;
 
+            StorageContainer saveContainer = null;
             try
             {
-                StorageContainer saveContainer = storagedevice.OpenContainer(File_Name);
+                saveContainer = storagedevice.OpenContainer(File_Name);
                 string path = Path.Combine(saveContainer.Path, File_Name + ".sav");
                 filestream = File.Open(path, FileMode.Create);
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
@@ -264,6 +265,8 @@ namespace Head_Shot_Z
             }
             catch
             {
+                if (filestream != null) filestream.Close();
+                if (saveContainer != null) saveContainer.Dispose();
             }
         }
 

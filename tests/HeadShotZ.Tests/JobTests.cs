@@ -391,6 +391,15 @@ namespace HeadShotZ.Tests
                 Assert.True(run.Get<bool>("Press_Start"));
                 Assert.False(run.Get<bool>("DataLoaded"));
             }
+            // A save file that another program holds open cannot be opened: the same box, no crash.
+            using (Run run = new Run("1\n", home: home))
+            using (FileStream held = new FileStream(run.SaveFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                run.Title();
+                run.Press(Pad.Start);
+                run.Until(() => run.Output.ToString().Contains("FILE LOAD ERROR") && !run.Get<error>("Error").Show && run.Get<bool>("Press_Start"));
+                Assert.False(run.Get<bool>("DataLoaded"));
+            }
         }
 
         [Fact]

@@ -129,7 +129,7 @@ namespace Head_Shot_Z
                 {
                     spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 379 + 54), null, new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
                     spriteBatch.DrawString(Font, "OVERALL ACCURACY " + Accuracy.Total + "%", new Vector2(640, 382 + 54), new Color(255, 255, 255, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(Font.MeasureString("OVERALL ACCURACY " + Accuracy.Total + "%").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
-                    spriteBatch.DrawString(Font, "+" + Accuracy.Total * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
+                    spriteBatch.DrawString(Font, "+" + Accuracy.Total * 2, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Total * 2).X, 382 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait3 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait3 / 15), 0, 0);
                 }
                 if (Endlevel.Stage >= 5)
                 {
@@ -144,7 +144,7 @@ namespace Head_Shot_Z
                         {
                             spriteBatch.DrawString(Font, "ZERO HUMAN CASUALTIES", new Vector2(640, 382 + 108), new Color(255, 255, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(Font.MeasureString("ZERO HUMAN CASUALTIES").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                         }
-                        spriteBatch.DrawString(Font, "+" + 4000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "+" + 4000, new Vector2(1152 - Font.MeasureString("+" + 4000).X, 382 + 108), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait4 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait4 / 15), 0, 0);
                     }
                     else
                     {
@@ -164,7 +164,7 @@ namespace Head_Shot_Z
                         {
                             spriteBatch.DrawString(Font, "PERFECT ACCURACY", new Vector2(640, 382 + 108 + 54), new Color(255, 255, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(Font.MeasureString("PERFECT ACCURACY").X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                         }
-                        spriteBatch.DrawString(Font, "+" + 2000, new Vector2(1152 - Font.MeasureString("+" + Accuracy.Round * 2).X, 382 + 108 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
+                        spriteBatch.DrawString(Font, "+" + 2000, new Vector2(1152 - Font.MeasureString("+" + 2000).X, 382 + 108 + 54), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 5, Endlevel.Wait5 / 15)), 0, new Vector2(0, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Wait5 / 15), 0, 0);
                     }
                     else
                     {

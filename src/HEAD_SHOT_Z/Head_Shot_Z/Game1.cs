@@ -464,16 +464,17 @@ namespace Head_Shot_Z
 
                 if (SDG.Move_Speed < 0) i = SDG.Image + 1;
                 else i = SDG.Image - 1;
+                int place = i; //Position before wrapping
 
                 if (i < 0) i = image_covers.Length - 1;
                 if (i > image_covers.Length - 1) i = 0;
 
-                spriteBatch.Draw(image_covers[i], new Vector2(0, 0) + new Vector2((1280 / 2) + (i * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount, middle_y),
+                spriteBatch.Draw(image_covers[i], new Vector2(0, 0) + new Vector2((1280 / 2) + (place * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount, middle_y),
                     null,
                     Color.White,
                     0.0f,
                     new Vector2((image_covers[i].Width / 2), (image_covers[i].Height / 2)),
-                    MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), (float)SDG.Move_Duration / (float)SDG.Duration_Max),
+                    MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + place * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), (float)SDG.Move_Duration / (float)SDG.Duration_Max),
                     SpriteEffects.None, //sprite option
                     0f);
             }

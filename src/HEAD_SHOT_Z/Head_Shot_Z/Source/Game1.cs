@@ -152,7 +152,7 @@ namespace Head_Shot_Z
                                             try
                                             {
                                                 if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null)
-                                                    Keyboard_Result = Guide.BeginShowKeyboardInput((PlayerIndex)Primary_Pad,"NEW HIGHSCORE!","Enter Name","Player " + Primary_Pad.ToString(),null,null);
+                                                    Keyboard_Result = Guide.BeginShowKeyboardInput((PlayerIndex)Primary_Pad,"NEW HIGHSCORE!","Enter Name","Player " + (Primary_Pad + 1).ToString(),null,null);
                                                 else Keyboard_Result = Guide.BeginShowKeyboardInput((PlayerIndex)Primary_Pad,"NEW HIGHSCORE!","Enter Name",Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Gamertag,null,null);
                                             }
                                             catch
@@ -168,7 +168,7 @@ namespace Head_Shot_Z
                                                 if (HighscoreName == null)
                                                 {
                                                     if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null)
-                                                        HighscoreName = "Player " + Primary_Pad.ToString();
+                                                        HighscoreName = "Player " + (Primary_Pad + 1).ToString();
                                                     else HighscoreName = Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Gamertag;
                                                 }
                                                 if (HighscoreName.Length > 15)
