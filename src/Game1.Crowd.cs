@@ -238,8 +238,8 @@ namespace Head_Shot_Z
                                         Person[Person[a].Target].Is_Zombie = true;
                                         Person[Person[a].Target].Hunger = Person[Person[a].Target].Hunger_Max;
 
-                                        Casulalties++;
-                                        if (!Lose && Casulalties >= Casualties_Max)
+                                        Casualties++;
+                                        if (!Lose && Casualties >= Casualties_Max)
                                         {
                                             Lose = true;
                                             EndLevel_Init();

@@ -170,7 +170,7 @@ namespace Head_Shot_Z
             //Set layout
             SDG.Image = image_covers.Length / 2;
             SDG.Width = 1152 / image_covers.Length;
-            SDG.Scale = (float)SDG.Width / (float)1280;
+            SDG.Scale = SDG.Width / 1280;
         }
         #endregion
         #region Nav - Navigation
@@ -389,7 +389,7 @@ namespace Head_Shot_Z
                             Color.White,
                             0.0f,
                             new Vector2((image_covers[i].Width / 2), (image_covers[i].Height / 2)),
-                            MathHelper.Lerp(0.25f - (0.0001f * Math.Abs(1280 / 2 + i* SDG.Duration_Max - SDG.Image* SDG.Duration_Max + SDG.Move_Amount - 1280/2)), 0.3f, (float)SDG.Move_Duration / (float)SDG.Duration_Max),
+                            MathHelper.Lerp(0.25f - (0.0001f * Math.Abs(1280 / 2 + i* SDG.Duration_Max - SDG.Image* SDG.Duration_Max + SDG.Move_Amount - 1280/2)), 0.3f, SDG.Move_Duration / (float)SDG.Duration_Max),
                             SpriteEffects.None, //sprite option
                             0f);
                     }
@@ -401,7 +401,7 @@ namespace Head_Shot_Z
                            Color.White,
                            0.0f,
                            new Vector2((image_covers[i].Width / 2), (image_covers[i].Height / 2)),
-                           MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), (float)SDG.Move_Duration / (float)SDG.Duration_Max),
+                           MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), SDG.Move_Duration / (float)SDG.Duration_Max),
                            SpriteEffects.None, //sprite option
                            0f);
                     }
@@ -413,7 +413,7 @@ namespace Head_Shot_Z
                            Color.White,
                            0.0f,
                            new Vector2((image_covers[i].Width / 2), (image_covers[i].Height / 2)),
-                           MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), (float)SDG.Move_Duration / (float)SDG.Duration_Max),
+                           MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + i * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), SDG.Move_Duration / (float)SDG.Duration_Max),
                            SpriteEffects.None, //sprite option
                            0f);
                     }
@@ -474,7 +474,7 @@ namespace Head_Shot_Z
                     Color.White,
                     0.0f,
                     new Vector2((image_covers[i].Width / 2), (image_covers[i].Height / 2)),
-                    MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + place * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), (float)SDG.Move_Duration / (float)SDG.Duration_Max),
+                    MathHelper.Lerp(0.3f, 0.25f - (0.0001f * Math.Abs(1280 / 2 + place * SDG.Duration_Max - SDG.Image * SDG.Duration_Max + SDG.Move_Amount - 1280/2)), SDG.Move_Duration / (float)SDG.Duration_Max),
                     SpriteEffects.None, //sprite option
                     0f);
             }

@@ -107,11 +107,11 @@ namespace Head_Shot_Z
                 spriteBatch.DrawString(Font, "LEVEL" + Stage.Level, new Vector2(640, 195), new Color(175, 175, 175, (int)MathHelper.Lerp(255, 0, Endlevel.Counter / Endlevel.Counter_Max)), 0, new Vector2(Font.MeasureString("LEVEL" + Stage.Level).X / 2, Font.MeasureString("0").Y / 2), MathHelper.Lerp(1, 2, Endlevel.Counter / Endlevel.Counter_Max), 0, 0);//Level
                 spriteBatch.DrawString(Font, "SCORE", new Vector2(640, MathHelper.Lerp(290, -image_score.Height / 2 - 35, Endlevel.Counter / Endlevel.Counter_Max)), Color.White, 0, new Vector2(Font.MeasureString("SCORE").X / 2, Font.MeasureString("0").Y / 2), 1, 0, 0);
                 spriteBatch.DrawString(Font, Player_Score.ToString(), new Vector2(640, MathHelper.Lerp(328, -image_score.Height / 2 + 3, Endlevel.Counter / Endlevel.Counter_Max)), Color.Red, 0, new Vector2(Font.MeasureString(Player_Score.ToString()).X / 2, Font.MeasureString("0").Y / 2), 1, 0, 0);
-                for (int S = 0; S < Casualties_Max - Casulalties; S++)
+                for (int S = 0; S < Casualties_Max - Casualties; S++)
                 {
-                    spriteBatch.Draw(image_innocent, new Vector2(640 - ((Casualties_Max - Casulalties) * image_innocent.Width - image_innocent.Width) / 2 + S * image_innocent.Width, MathHelper.Lerp(387, (720 + image_innocent.Height / 2), Endlevel.Counter / Endlevel.Counter_Max)), null, Color.White, 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 1, 0, 0);
+                    spriteBatch.Draw(image_innocent, new Vector2(640 - ((Casualties_Max - Casualties) * image_innocent.Width - image_innocent.Width) / 2 + S * image_innocent.Width, MathHelper.Lerp(387, (720 + image_innocent.Height / 2), Endlevel.Counter / Endlevel.Counter_Max)), null, Color.White, 0, new Vector2(image_innocent.Width / 2, image_innocent.Height / 2), 1, 0, 0);
                 }
-                if (Casulalties < Casualties_Max)
+                if (Casualties < Casualties_Max)
                 {
                     spriteBatch.DrawString(Font, "ACCEPTABLE LOSSES", new Vector2(640, MathHelper.Lerp(387 + 36, (720 + image_innocent.Height / 2 + 36), Endlevel.Counter / Endlevel.Counter_Max)), Color.White, 0, new Vector2(Font.MeasureString("ACCEPTABLE LOSSES").X / 2, 0), 1, 0, 0);
                 }

@@ -310,13 +310,13 @@ namespace Head_Shot_Z
                 }
             }
 
-            float last_pos = 0;
-            float scale = (float)Max_People / 1280f;
+            float walkway_length = 0;
+            float scale = Max_People / 1280f;
             for (int i = 0; i < Stage.Walkway.Count; i++)
             {
-                last_pos += ((Stage.Walkway[i].Y - Stage.Walkway[i].X)); 
+                walkway_length += ((Stage.Walkway[i].Y - Stage.Walkway[i].X)); 
             }
-            Crowd_Create((int)(last_pos * scale));
+            Crowd_Create((int)(walkway_length * scale));
             Blood = new List<blood>();
             Car = new List<car>();
             Scope = new scope();
@@ -330,7 +330,7 @@ namespace Head_Shot_Z
             {
                 Car_Create(10);
             }
-            Casulalties = 0;
+            Casualties = 0;
             Accuracy.Round_Hits = 0;
             Accuracy.Round_Misses = 0;
 
@@ -482,15 +482,14 @@ namespace Head_Shot_Z
         {
             if (Press_Start)
             {
-                bool Pressing;
-                if ((Pressing = GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed
+                if ((GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Two).Buttons.Back == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Three).Buttons.Back == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Four).Buttons.Back == ButtonState.Pressed) == false)
                 {
                     Back_Pressed = false;
                 }
-                if ((Pressing = GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed
+                if ((GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Two).Buttons.Start == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Three).Buttons.Start == ButtonState.Pressed
                     || GamePad.GetState(PlayerIndex.Four).Buttons.Start == ButtonState.Pressed) == false)

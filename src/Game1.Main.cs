@@ -169,7 +169,7 @@ namespace Head_Shot_Z {
 		int Menu_Selection = 0;
 		int Zombies = 0;
 		int Zombies_Left = 0;
-		int Casulalties = 0;
+		int Casualties = 0;
 		int Casualties_Max = 0;
 		int Slow_Mo_Zombie = 0;
 		int Bite_Timer_Max = 0;
@@ -419,16 +419,16 @@ namespace Head_Shot_Z {
 			else Play_Draw();
 
 			if (SaveGameRequested > 0) {
-				spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 360), null, Color.White, 0, new Vector2((int)(image_mirovia_bar.Width / 2), (int)(image_mirovia_bar.Height / 2)), 1f, SpriteEffects.None, 0);
+				spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 360), null, Color.White, 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), 1f, SpriteEffects.None, 0);
 				spriteBatch.DrawString(Font, Save_Text, new Vector2(640, 362), Color.White, 0, new Vector2(Font.MeasureString(Save_Text).X / 2, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0);
 			}
 
 			if (Signed_In && !Press_Start && !DataLoaded && !Error.No_Load) {
-				spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 360), null, Color.White, 0, new Vector2((int)(image_mirovia_bar.Width / 2), (int)(image_mirovia_bar.Height / 2)), 1f, SpriteEffects.None, 0);
+				spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 360), null, Color.White, 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), 1f, SpriteEffects.None, 0);
 				spriteBatch.DrawString(Font, "LOADING", new Vector2(640, 362), Color.White, 0, new Vector2(Font.MeasureString("LOADING").X / 2, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0);
 			}
 			FadeScreen();
-			if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)Fade));
+			if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, Fade));
 			spriteBatch.End();
 			base.Draw(gameTime);
 		}
@@ -512,7 +512,7 @@ namespace Head_Shot_Z {
 				for (int a = 0; a < image_old.Length; a++) image_old[a] = Content.Load<Texture2D>("intro/old" + (a + 1).ToString());
 
 
-				Man_Origin = new Vector2((int)(People[0].Width / 2), (int)(People[0].Height / 2));
+				Man_Origin = new Vector2(People[0].Width / 2, People[0].Height / 2);
 
 				Init_Game();
 

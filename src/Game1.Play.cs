@@ -78,14 +78,14 @@ namespace Head_Shot_Z
                         Slow_Inc *= 1.05f;
                         if (Slow_Mo <= 0.0f)
                         {
-                            Vector2 BloodPosition2 = new Vector2(Person[Slow_Mo_Zombie].Position.X,Person[Slow_Mo_Zombie].Position.Y - 43.0f * Scale_Min);
+                            Vector2 BloodPosition = new Vector2(Person[Slow_Mo_Zombie].Position.X,Person[Slow_Mo_Zombie].Position.Y - 43.0f * Scale_Min);
                             for (int a = 0;a < 100;a++)
-                                Blood_Create(Chunk[MyMath.GetRandomInteger(0,Chunk.Length - 4)],BloodPosition2 + MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(-45,45))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
+                                Blood_Create(Chunk[MyMath.GetRandomInteger(0,Chunk.Length - 4)],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(-45,45))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
                             for (int a = 0;a < Chunk.Length - 4;a++)
-                                Blood_Create(Chunk[a],BloodPosition2 + MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
-                            Blood_Create(Chunk[19],BloodPosition2 + MyMath.GetVector(MathHelper.ToRadians(-90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(-45,0))) * MyMath.Lerp(0.0f,2.0f),Color.White);
-                            Blood_Create(Chunk[20],BloodPosition2 + MyMath.GetVector(MathHelper.ToRadians(90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,45))) * MyMath.Lerp(0.0f,2.0f),Color.White);
-                            Blood_Create(Chunk[21],BloodPosition2 + MyMath.GetVector(MathHelper.ToRadians(180.0f)) * 8.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(135,225))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                                Blood_Create(Chunk[a],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
+                            Blood_Create(Chunk[19],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(-90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(-45,0))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                            Blood_Create(Chunk[20],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,45))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                            Blood_Create(Chunk[21],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(180.0f)) * 8.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(135,225))) * MyMath.Lerp(0.0f,2.0f),Color.White);
                             Slow_Mo = 0.0f;
                             Win_Init();
                             if (Music.Name == "ambient")
@@ -217,7 +217,7 @@ namespace Head_Shot_Z
                         {
                            MySoundBank.PlayCue("reload");
                         }
-                        if ((640 - Bar + MathHelper.Lerp(Bar * 2,0,(float)Scope.Reload / (float)Scope.Reload_Max)) > (640 - image_control_a.Width / 2) && (640 - Bar + MathHelper.Lerp(Bar * 2,0,(float)Scope.Reload / (float)Scope.Reload_Max)) < (640 + image_control_a.Width / 2))
+                        if ((640 - Bar + MathHelper.Lerp(Bar * 2,0,Scope.Reload / (float)Scope.Reload_Max)) > (640 - image_control_a.Width / 2) && (640 - Bar + MathHelper.Lerp(Bar * 2,0,Scope.Reload / (float)Scope.Reload_Max)) < (640 + image_control_a.Width / 2))
                             Scope.LIVE = true;
                         else Scope.LIVE = false;
                         Scope.Flash++;
@@ -262,16 +262,16 @@ namespace Head_Shot_Z
                                     if (Person[Scope.Target].Is_Targeted == true)
                                     {
                                         Person[Person[Scope.Target].Attacker].Is_Biting = false;
-                                        bool Break_Scheduled = false;
+                                        bool Success = false;
                                         for (int a = 0;a < Person.Count;a++)
                                         {
                                             if (Person[a].Is_Zombie == false && Person[a].Is_Hit == false && Person[a].Is_Targeted == false && Person[a].Walkway == Person[Person[Scope.Target].Attacker].Walkway)
                                             {
-                                                Break_Scheduled = true;
+                                                Success = true;
                                                 break;
                                             }
                                         }
-                                        if (Break_Scheduled == false)
+                                        if (Success == false)
                                             Person[Person[Scope.Target].Attacker].Target = -1;
                                         else
                                         {
@@ -285,7 +285,7 @@ namespace Head_Shot_Z
                                             Person[TargetAttacker].Attacker = Person[Scope.Target].Attacker;
                                         }
                                     }
-                                    Casulalties++;
+                                    Casualties++;
                                     for (int a = Humans.Count - 1;a > -1;a--)
                                     {
                                         if (Humans[a].Is_Shot == false)
@@ -294,7 +294,7 @@ namespace Head_Shot_Z
                                             break;
                                         }
                                     }
-                                    if (Lose == false && Casulalties >= Casualties_Max)
+                                    if (Lose == false && Casualties >= Casualties_Max)
                                     {
                                         Lose = true;
                                         EndLevel_Init();
@@ -340,28 +340,28 @@ namespace Head_Shot_Z
                                     Slow_Inc = 0.01f;
                                     Vector2 BloodPosition = new Vector2(Person[Scope.Target].Position.X,Person[Scope.Target].Position.Y - 43.0f * Scale_Min);
                                     for (int a = 0;a < 100;a++)
-                                        Blood_Create(Chunk[MyMath.GetRandomInteger(0,Chunk.Length - 4)],BloodPosition + MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(-45,45))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
+                                        Blood_Create(Chunk[MyMath.GetRandomInteger(0,Chunk.Length - 4)],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(-45,45))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
                                     for (int a = 0;a < Chunk.Length - 4;a++)
-                                        Blood_Create(Chunk[a],BloodPosition + MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
-                                    Blood_Create(Chunk[19],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(-90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(-45,0))) * MyMath.Lerp(0.0f,2.0f),Color.White);
-                                    Blood_Create(Chunk[20],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(0,45))) * MyMath.Lerp(0.0f,2.0f),Color.White);
-                                    Blood_Create(Chunk[21],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(180.0f)) * 8.0f,MyMath.GetVector(MathHelper.ToRadians((float)MyMath.GetRandomInteger(135,225))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                                        Blood_Create(Chunk[a],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,14.0f),MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,359))) * MyMath.Lerp(0.0f,5.0f),Color.Red);
+                                    Blood_Create(Chunk[19],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(-90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(-45,0))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                                    Blood_Create(Chunk[20],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(90.0f)) * 5.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0,45))) * MyMath.Lerp(0.0f,2.0f),Color.White);
+                                    Blood_Create(Chunk[21],BloodPosition + MyMath.GetVector(MathHelper.ToRadians(180.0f)) * 8.0f,MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(135,225))) * MyMath.Lerp(0.0f,2.0f),Color.White);
                                     MySoundBank.PlayCue("zombie");
                                 }
                                 Person[Scope.Target].Is_Hit = true;
                                 if (Person[Scope.Target].Is_Targeted == true)
                                 {
                                     Person[Person[Scope.Target].Attacker].Is_Biting = false;
-                                    bool Break_Scheduled = false;
+                                    bool Success = false;
                                     for (int a = 0;a < Person.Count;a++)
                                     {
                                         if (Person[a].Is_Zombie == false && Person[a].Is_Hit == false && Person[a].Is_Targeted == false && Person[a].Walkway == Person[Person[Scope.Target].Attacker].Walkway)
                                         {
-                                            Break_Scheduled = true;
+                                            Success = true;
                                             break;
                                         }
                                     }
-                                    if (Break_Scheduled == false)
+                                    if (Success == false)
                                         Person[Person[Scope.Target].Attacker].Target = -1;
                                     else
                                     {

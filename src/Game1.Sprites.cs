@@ -274,9 +274,9 @@ namespace Head_Shot_Z
                 Accuracy.Total_Misses += Accuracy.Round_Misses;
                 Accuracy.Total_Hits += Accuracy.Round_Hits;
 
-                Accuracy.Round = (int)(((float)Accuracy.Round_Hits / (float)(Accuracy.Round_Hits + Accuracy.Round_Misses)) * 100);
-                Accuracy.Total = (int)(((float)Accuracy.Total_Hits / (float)(Accuracy.Total_Hits + Accuracy.Total_Misses)) * 100);
-                Accuracy.Casualties = Casulalties;
+                Accuracy.Round = (int)((float)Accuracy.Round_Hits / (Accuracy.Round_Hits + Accuracy.Round_Misses) * 100);
+                Accuracy.Total = (int)((float)Accuracy.Total_Hits / (Accuracy.Total_Hits + Accuracy.Total_Misses) * 100);
+                Accuracy.Casualties = Casualties;
             }
         }
 
@@ -287,7 +287,7 @@ namespace Head_Shot_Z
                 Endlevel.Counter--;
                 if (Endlevel.Counter <= 0)
                 {
-                    if (Casulalties == 0)
+                    if (Casualties == 0)
                         Zero_Casualties = true;
                     else
                         Zero_Casualties = false;
@@ -326,9 +326,9 @@ namespace Head_Shot_Z
                     Endlevel.Wait = Endlevel.Wait_Max;
                     Endlevel.Bonus += Endlevel.Points;
                     Endlevel.Points += 100;
-                    Casulalties++;
+                    Casualties++;
 
-                    if (Casulalties == Casualties_Max)
+                    if (Casualties == Casualties_Max)
                     {
                         Endlevel.Stage = 3;
                         Endlevel.Wait2 = Endlevel.Wait_Max;

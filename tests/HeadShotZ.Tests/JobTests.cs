@@ -103,7 +103,7 @@ namespace HeadShotZ.Tests
                 run.Shoot(p => p.Is_Zombie);
                 Assert.Equal(2, run.Get<int>("Zombies_Left"));
                 Assert.Single(run.People, p => p.Is_Zombie && p.Is_Hit);
-                Assert.Equal(0, run.Get<int>("Casulalties"));
+                Assert.Equal(0, run.Get<int>("Casualties"));
                 Assert.True(run.Scope.Reload > 0);
 
                 // Active reload: A while the bar crosses the A window ends the reload at once.
@@ -123,7 +123,7 @@ namespace HeadShotZ.Tests
                 while (!run.Get<bool>("Slow_Mo_On"))
                     run.Shoot(p => p.Is_Zombie);
                 Assert.Equal(0, run.Get<int>("Zombies_Left"));
-                int left = run.Get<int>("Casualties_Max") - run.Get<int>("Casulalties");
+                int left = run.Get<int>("Casualties_Max") - run.Get<int>("Casualties");
                 run.Until(() => run.Get<bool>("Win"));
                 run.Until(() => run.Get<endlevel>("Endlevel").Stage == 9);
                 // 100, 200, ... for each acceptable loss left, stage and overall accuracy x5,
@@ -147,11 +147,11 @@ namespace HeadShotZ.Tests
                 int humans = run.Get<System.Collections.Generic.List<Human>>("Humans").Count;
                 Assert.Equal(run.Get<int>("Casualties_Max"), humans);
                 run.Shoot(p => !p.Is_Zombie);
-                Assert.Equal(1, run.Get<int>("Casulalties"));
+                Assert.Equal(1, run.Get<int>("Casualties"));
                 Assert.Single(run.Get<System.Collections.Generic.List<Human>>("Humans"), h => h.Is_Shot);
                 Assert.False(run.Get<bool>("Lose"));
                 run.Lose();
-                Assert.Equal(run.Get<int>("Casualties_Max"), run.Get<int>("Casulalties"));
+                Assert.Equal(run.Get<int>("Casualties_Max"), run.Get<int>("Casualties"));
                 Assert.False(run.Get<bool>("Win"));
                 run.Press(Pad.A);
                 run.Until(() => run.State == state.Title);

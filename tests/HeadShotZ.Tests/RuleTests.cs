@@ -17,7 +17,7 @@ namespace HeadShotZ.Tests
             {
                 run.Play();
                 int humans = run.Get<List<Human>>("Humans").Count;
-                run.Until(() => run.Get<int>("Casulalties") > 0, 30000);
+                run.Until(() => run.Get<int>("Casualties") > 0, 30000);
                 person bitten = run.People.Single(p => p.Is_Being_Bitten);
                 Assert.True(bitten.Is_Zombie);
                 Assert.Equal(4, run.Get<int>("Zombies_Left"));
